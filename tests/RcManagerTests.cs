@@ -25,26 +25,18 @@ public class RcManagerTests
     }
 
     [Fact]
-    public void LoadFormRc_SetsCaptionAndNestedControlTexts()
+    public void LoadFormRc_LocalizesOnlyAFormWithAnEntry()
     {
         using (Form oForm = MakeExportForm("Map Export"))
+        using (Form oOther = MakeExportForm("Print"))
         {
             new RcManager("Japan").LoadFormRc(oForm);
+            new RcManager("Japan").LoadFormRc(oOther);
 
             Assert.Equal("地図のエクスポート", oForm.Text);
             Assert.Equal(new[] { "エクスポート", "キャンセル", "縮尺" }, Texts(oForm));
-        }
-    }
-
-    [Fact]
-    public void LoadFormRc_LeavesFormWithoutEntryAsItIs()
-    {
-        using (Form oForm = MakeExportForm("Print"))
-        {
-            new RcManager("Japan").LoadFormRc(oForm);
-
-            Assert.Equal("Print", oForm.Text);
-            Assert.Equal(new[] { "Export", "Cancel", "Scale" }, Texts(oForm));
+            Assert.Equal("Print", oOther.Text);
+            Assert.Equal(new[] { "Export", "Cancel", "Scale" }, Texts(oOther));
         }
     }
 
