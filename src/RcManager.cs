@@ -82,7 +82,8 @@ namespace GarneTo
                     // With no resolver, external DTDs and entities in the resource are not fetched
                     // while loading.
                     oXmlDocument.XmlResolver = null;
-                    oXmlDocument.Load(oMsgRcStream);
+                    using (oMsgRcStream)
+                        oXmlDocument.Load(oMsgRcStream);
                     XmlNode oMsgRcNode = oXmlDocument.DocumentElement;
 
                     if (oMsgRcNode != null)
@@ -91,7 +92,8 @@ namespace GarneTo
                         {
                             // Children without an id attribute, such as comments or text nodes,
                             // are skipped; the first matching id wins.
-                            if ((oMsgRcNode.ChildNodes[i].Attributes[XML_ATTR_ID] != null)
+                            if ((oMsgRcNode.ChildNodes[i].Attributes != null)
+                                && (oMsgRcNode.ChildNodes[i].Attributes[XML_ATTR_ID] != null)
                                 && (oMsgRcNode.ChildNodes[i].Attributes[XML_ATTR_ID].Value == sMsgID))
                             {
                                 // A matching entry with no text attribute leaves the empty-string
@@ -129,16 +131,18 @@ namespace GarneTo
                 {
                     XmlDocument oXmlDocument = new XmlDocument();
                     oXmlDocument.XmlResolver = null;
-                    oXmlDocument.Load(oFormResourceStream);
+                    using (oFormResourceStream)
+                        oXmlDocument.Load(oFormResourceStream);
                     XmlNode oFormRcNode = oXmlDocument.DocumentElement;
 
                     if (oFormRcNode != null)
                     {
                         for (int i = 0; i < oFormRcNode.ChildNodes.Count; i++)
                         {
-                            // Every child element needs a name attribute; a child without one
-                            // throws here and aborts the whole form.
-                            if (oFormRcNode.ChildNodes[i].Attributes[XML_ATTR_NAME].Value == theForm.Text)
+                            // Comments and other non-elements are skipped; every child element needs a
+                            // name attribute, and one without it throws here and aborts the whole form.
+                            if ((oFormRcNode.ChildNodes[i].Attributes != null)
+                                && (oFormRcNode.ChildNodes[i].Attributes[XML_ATTR_NAME].Value == theForm.Text))
                             {
                                 theForm.Text = oFormRcNode.ChildNodes[i].Attributes[XML_ATTR_TEXT].Value;
                                 LoadControlRcSub(oFormRcNode.ChildNodes[i], theForm); // Handle the rest
@@ -159,6 +163,9 @@ namespace GarneTo
             for (int i = 0; i < FormNode.ChildNodes.Count; i++)
             {
                 XmlNode ChildNode = FormNode.ChildNodes[i];
+                // Non-element children such as comments have no attributes and are skipped.
+                if (ChildNode.Attributes == null)
+                    continue;
 
                 // Searches all nested controls by Name; when several share a name only the first
                 // found gets the text.

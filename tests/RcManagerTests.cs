@@ -30,6 +30,7 @@ public class RcManagerTests
         using (Form oForm = MakeExportForm("Map Export"))
         using (Form oOther = MakeExportForm("Print"))
         {
+            // FormResource.xml holds comments before the form entry and among its control entries.
             new RcManager("Japan").LoadFormRc(oForm);
             new RcManager("Japan").LoadFormRc(oOther);
 
@@ -43,6 +44,7 @@ public class RcManagerTests
     [Fact]
     public void GetMessage_ReturnsShippedTextElseEmpty()
     {
+        // MsgResource.xml holds a comment before its entries.
         Assert.Equal("地図のエクスポートが完了しました。", new RcManager("Japan").GetMessage("ExportDone"));
         Assert.Equal("", new RcManager("Japan").GetMessage("NoSuchMessage"));
         Assert.Equal("", new RcManager("English").GetMessage("ExportDone"));
